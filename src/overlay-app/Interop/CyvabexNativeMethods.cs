@@ -1,0 +1,7 @@
+namespace GalriRix.Interop;
+
+internal enum RawVoiceInputKind
+{
+    Keyboard = 0,
+    MouseButton = 1
+}

@@ -1,0 +1,15 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Text.Json;
+using System.Windows.Threading;
+
+namespace GalriRix.ViewModels;
+
+public enum NotificationKind
+{
+    Info,
+    Success,
+    Warning,
+    Error,
+    Progress
+}
