@@ -10,7 +10,5 @@ public static class InstallerLinkValidator
         => Uri.TryCreate(url, UriKind.Absolute, out var uri)
             && uri.Scheme == Uri.UriSchemeHttps
             && string.Equals(uri.Host, TrustedHost, StringComparison.OrdinalIgnoreCase)
-            && uri.IsDefaultPort
-            && string.IsNullOrEmpty(uri.Query)
             && RegexPatterns.InstallerPath().IsMatch(uri.AbsolutePath);
 }
