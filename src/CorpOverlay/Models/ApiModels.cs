@@ -55,6 +55,54 @@ public sealed class AdminDashboardCounts
     public int AdminAccounts { get; set; }
 }
 
+public sealed class AdminDashboard
+{
+    public AdminDashboardCounts Counts { get; set; } = new();
+    public AdminServerSummary[] Servers { get; set; } = Array.Empty<AdminServerSummary>();
+    public Dictionary<string, AdminServiceHealthItem> Services { get; set; } = new(StringComparer.OrdinalIgnoreCase);
+}
+
+public sealed class AdminAccess
+{
+    public bool Enabled { get; set; }
+    public string Role { get; set; } = string.Empty;
+    public string[] Permissions { get; set; } = Array.Empty<string>();
+
+    public bool Has(string permission) => Enabled && Permissions.Contains(permission, StringComparer.Ordinal);
+}
+
+public sealed class AdminSettings
+{
+    public int MaxGrowsPerGrant { get; set; } = 100;
+    public int MaxPrimeGrowsPerGrant { get; set; } = 100;
+    public int MaxCoinsPerGrant { get; set; } = 1_000_000;
+    public int MaxGrowsExactBalance { get; set; } = 100_000;
+    public int MaxPrimeGrowsExactBalance { get; set; } = 100_000;
+    public int MaxCoinsExactBalance { get; set; } = 100_000_000;
+    public int MinimumAuditReasonLength { get; set; } = 3;
+    public int DirectorySearchResultLimit { get; set; } = 50;
+    public int AuditDisplayLimit { get; set; } = 40;
+    public long? UpdatedAt { get; set; }
+    public string? UpdatedBy { get; set; }
+}
+
+public sealed class AdminSettingsResponse
+{
+    public bool Ok { get; set; }
+    public AdminSettings Settings { get; set; } = new();
+}
+
+public sealed class AdminBootstrapResponse
+{
+    public bool Ok { get; set; }
+    public AdminAccess Access { get; set; } = new();
+    public AdminDashboard Dashboard { get; set; } = new();
+    public AdminPlayerSummary[] Players { get; set; } = Array.Empty<AdminPlayerSummary>();
+    public AdminAuditEntry[] Audit { get; set; } = Array.Empty<AdminAuditEntry>();
+    public AdminAssignment[] Assignments { get; set; } = Array.Empty<AdminAssignment>();
+    public AdminSettings Settings { get; set; } = new();
+}
+
 public sealed class AdminPlayerSummary
 {
     public string SteamId { get; set; } = string.Empty;

@@ -1,0 +1,34 @@
+using System.Text.Json;
+using GalriRix.Models;
+using GalriRix.ViewModels;
+
+namespace GalriRix.Services;
+
+public sealed class SkinSettingsStore
+{
+    private static readonly JsonSerializerOptions Options = new(JsonSerializerDefaults.Web);
+
+    private static string FilePath => Path.Combine(OverlaySettingsFolder.Root, "skin-customization.json");
+
+    public SkinCustomizationSettings Load()
+    {
+        try
+        {
+            var settings = JsonSerializer.Deserialize<SkinCustomizationSettings>(File.ReadAllText(FilePath), Options);
+            if (settings?.Colors is { Length: 6 } colors && colors.All(SkinColorSlotViewModel.IsValid))
+            {
+                return settings;
+            }
+        }
+        catch (Exception exception) when (exception is IOException or JsonException or UnauthorizedAccessException)
+        {
+        }
+
+        return new SkinCustomizationSettings();
+    }
+
+    public void Save(IReadOnlyList<string> colors)
+        => OverlaySettingsFolder.WriteAllTextAtomic(
+            FilePath,
+            JsonSerializer.Serialize(new SkinCustomizationSettings { Initialized = true, Colors = colors.ToArray() }, Options));
+}
