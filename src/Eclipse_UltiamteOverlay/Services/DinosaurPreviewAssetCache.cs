@@ -42,7 +42,7 @@ public sealed class DinosaurPreviewAssetCache
         {
             var localPath = await EnsureAsync(remotePath, cancellationToken).ConfigureAwait(false);
             progress?.Report((Interlocked.Increment(ref completed), paths.Length));
-            return (RemotePath: AssetPrefix + remotePath, LocalPath: localPath);
+            return (RemotePath: StringTable.Text125() + remotePath, LocalPath: localPath);
         })).ConfigureAwait(false);
         return results.ToDictionary(result => result.RemotePath, result => result.LocalPath, StringComparer.Ordinal);
     }
@@ -134,19 +134,19 @@ public sealed class DinosaurPreviewAssetCache
 
     private static Uri ValidateSource(string remotePath)
     {
-        if (!remotePath.StartsWith(AssetPrefix, StringComparison.Ordinal)
+        if (!remotePath.StartsWith(StringTable.Text16(), StringComparison.Ordinal)
             || remotePath.Contains("..", StringComparison.Ordinal)
             || remotePath.Contains('\\') || remotePath.Contains('?') || remotePath.Contains('#'))
         {
             throw new InvalidOperationException("The launcher response contained an invalid preview asset path.");
         }
         var extension = Path.GetExtension(remotePath);
-        if (!extension.Equals(".png", StringComparison.OrdinalIgnoreCase)
-            && !extension.Equals(".jpg", StringComparison.OrdinalIgnoreCase))
+        if (!extension.Equals(StringTable.Text20(), StringComparison.OrdinalIgnoreCase)
+            && !extension.Equals(StringTable.Text19(), StringComparison.OrdinalIgnoreCase))
         {
             throw new InvalidOperationException(StringTable.Text21());
         }
-        var uri = new Uri(ServerRoot, "/assets/catalog/v1" + remotePath);
+        var uri = new Uri(ServerRoot, AssetPrefix + remotePath);
         if (!string.Equals(uri.IdnHost, ServerRoot.IdnHost, StringComparison.OrdinalIgnoreCase)
             || uri.Scheme != Uri.UriSchemeHttps || uri.Port != 443)
         {
