@@ -8,19 +8,21 @@ using System.Text.Json;
 using System.Text.Json.Serialization.Metadata;
 using GalriRix.Models;
 
-public sealed partial class EclipseApiService : IDisposable
+public sealed partial class OverlayApiClient : IDisposable
 {
     private readonly HttpClient httpClient;
     private readonly Uri baseUri;
     private readonly string? apiKey;
-    private readonly string? playerToken;
+    private static readonly JsonSerializerOptions BodyJsonOptions = new(JsonSerializerDefaults.Web);
+    private string? playerToken;
 
-    public EclipseApiService(string? baseUrl = null, string? apiKey = null, string? playerToken = null, TimeSpan? timeout = null)
+    public OverlayApiClient(string? baseUrl = null, string? apiKey = null, string? playerToken = null, TimeSpan? timeout = null)
     {
         this.httpClient = OverlaySecureHttp.CreateClient(timeout ?? TimeSpan.FromSeconds(12));
-        this.baseUri = new Uri(string.IsNullOrWhiteSpace(baseUrl)
-            ? (Environment.GetEnvironmentVariable("ECLIPSE_API_BASE_URL") ?? string.Empty)
-            : baseUrl.TrimEnd('/'));
+        var environmentUrl = Environment.GetEnvironmentVariable("ECLIPSE_API_BASE_URL");
+        this.baseUri = new Uri(string.IsNullOrWhiteSpace(environmentUrl)
+            ? (baseUrl ?? string.Empty).TrimEnd('/')
+            : environmentUrl.TrimEnd('/'));
         this.apiKey = string.IsNullOrWhiteSpace(apiKey)
             ? Environment.GetEnvironmentVariable("ECLIPSE_APP_KEY")
             : apiKey;
@@ -29,10 +31,10 @@ public sealed partial class EclipseApiService : IDisposable
             : playerToken;
     }
 
-    public async Task<AdminBootstrapResponse?> GetAdminBootstrapAsync(CancellationToken cancellationToken = default)
+    public async Task<AdminBootstrapResponse> GetAdminBootstrapAsync(CancellationToken cancellationToken = default)
         => await SendAsync("/admin/api/v1/bootstrap", HttpMethod.Get, null, ApiJsonContext.Default.AdminBootstrapResponse, cancellationToken);
 
-    public async Task<AdminPlayersResponse?> GetAdminPlayersAsync(string? search = null, string? role = null, string sort = "identity", bool desc = false, int limit = 50, CancellationToken cancellationToken = default)
+    public async Task<AdminPlayersResponse> GetAdminPlayersAsync(string? search = null, string? role = null, string sort = "identity", bool desc = false, int limit = 50, CancellationToken cancellationToken = default)
         => await SendAsync(BuildUrl("/admin/api/v1/players", new Dictionary<string, string?>
         {
             ["search"] = search,
@@ -42,20 +44,20 @@ public sealed partial class EclipseApiService : IDisposable
             ["limit"] = limit.ToString()
         }), HttpMethod.Get, null, ApiJsonContext.Default.AdminPlayersResponse, cancellationToken);
 
-    public async Task<AdminPlayerDetailsResponse?> GetAdminPlayerDetailsAsync(string identity, int limit = 12, CancellationToken cancellationToken = default)
+    public async Task<AdminPlayerDetailsResponse> GetAdminPlayerDetailsAsync(string identity, int limit = 12, CancellationToken cancellationToken = default)
         => await SendAsync(BuildUrl("/admin/api/v1/player/details", new Dictionary<string, string?>
         {
             ["identity"] = identity,
             ["limit"] = limit.ToString()
         }), HttpMethod.Get, null, ApiJsonContext.Default.AdminPlayerDetailsResponse, cancellationToken);
 
-    public async Task<AdminActionResponse?> AdminionActionAsync(string path, Dictionary<string, object?> body, CancellationToken cancellationToken = default)
+    public async Task<AdminActionResponse> AdminionActionAsync(string path, Dictionary<string, object?> body, CancellationToken cancellationToken = default)
         => await SendAsync(path, HttpMethod.Post, body, ApiJsonContext.Default.AdminActionResponse, cancellationToken);
 
-    public async Task<AdminGrantResponse?> AdminionGrantAsync(string path, Dictionary<string, object?> body, CancellationToken cancellationToken = default)
+    public async Task<AdminGrantResponse> AdminionGrantAsync(string path, Dictionary<string, object?> body, CancellationToken cancellationToken = default)
         => await SendAsync(path, HttpMethod.Post, body, ApiJsonContext.Default.AdminGrantResponse, cancellationToken);
 
-    public async Task<AdminAuditResponse?> GetAdminAuditAsync(string? identity = null, string? actorIdentity = null, string? source = null, int limit = 25, CancellationToken cancellationToken = default)
+    public async Task<AdminAuditResponse> GetAdminAuditAsync(string? identity = null, string? actorIdentity = null, string? source = null, int limit = 25, CancellationToken cancellationToken = default)
         => await SendAsync(BuildUrl("/admin/api/v1/audit", new Dictionary<string, string?>
         {
             ["identity"] = identity,
@@ -64,27 +66,27 @@ public sealed partial class EclipseApiService : IDisposable
             ["limit"] = limit.ToString()
         }), HttpMethod.Get, null, ApiJsonContext.Default.AdminAuditResponse, cancellationToken);
 
-    public async Task<AdminAccessMutationResponse?> SetAdminAccessAsync(string identity, string role, CancellationToken cancellationToken = default)
+    public async Task<AdminAccessMutationResponse> SetAdminAccessAsync(string identity, string role, CancellationToken cancellationToken = default)
         => await SendAsync("/admin/api/v1/access/mod", HttpMethod.Post, new Dictionary<string, object?>
         {
             ["identity"] = identity,
             ["role"] = role
         }, ApiJsonContext.Default.AdminAccessMutationResponse, cancellationToken);
 
-    public async Task<AdminSettingsResponse?> GetAdminSettingsAsync(CancellationToken cancellationToken = default)
+    public async Task<AdminSettingsResponse> GetAdminSettingsAsync(CancellationToken cancellationToken = default)
         => await SendAsync("/admin/api/v1/settings", HttpMethod.Get, null, ApiJsonContext.Default.AdminSettingsResponse, cancellationToken);
 
-    public async Task<AdminSettingsResponse?> UpdateAdminSettingsAsync(Dictionary<string, object?> values, CancellationToken cancellationToken = default)
+    public async Task<AdminSettingsResponse> UpdateAdminSettingsAsync(Dictionary<string, object?> values, CancellationToken cancellationToken = default)
         => await SendAsync("/admin/api/v1/settings/update", HttpMethod.Post, values, ApiJsonContext.Default.AdminSettingsResponse, cancellationToken);
 
-    public async Task<AdminBalancePreviewResponse?> PreviewAdminBalanceAsync(long memberPowerPercentDelta, decimal sourceDamageMultiplier, CancellationToken cancellationToken = default)
+    public async Task<AdminBalancePreviewResponse> PreviewAdminBalanceAsync(long memberPowerPercentDelta, decimal sourceDamageMultiplier, CancellationToken cancellationToken = default)
         => await SendAsync("/admin/api/v1/balance/preview", HttpMethod.Post, new Dictionary<string, object?>
         {
             ["member_power_percent_delta"] = memberPowerPercentDelta,
             ["source_damage_multiplier"] = sourceDamageMultiplier
         }, ApiJsonContext.Default.AdminBalancePreviewResponse, cancellationToken);
 
-    public async Task<AdminBalanceApplyResponse?> ApplyAdminBalanceAsync(string previewId, string confirmation, string comment, CancellationToken cancellationToken = default)
+    public async Task<AdminBalanceApplyResponse> ApplyAdminBalanceAsync(string previewId, string confirmation, string comment, CancellationToken cancellationToken = default)
         => await SendAsync("/admin/api/v1/balance/apply", HttpMethod.Post, new Dictionary<string, object?>
         {
             ["preview_id"] = previewId,
@@ -94,9 +96,14 @@ public sealed partial class EclipseApiService : IDisposable
 
     public void Dispose() => this.httpClient.Dispose();
 
-    private async Task<T?> SendAsync<T>(string path, HttpMethod method, object? body, JsonTypeInfo<T> typeInfo, CancellationToken cancellationToken, bool adminMode = false)
+    private async Task<T> SendAsync<T>(string path, HttpMethod method, object? body, JsonTypeInfo<T> typeInfo, CancellationToken cancellationToken, bool adminMode = false, string? idempotencyKey = null)
     {
-        using var request = new HttpRequestMessage(method, new Uri(this.baseUri, path));
+        using var request = new HttpRequestMessage(method, new Uri(this.baseUri.AbsoluteUri.TrimEnd('/') + path));
+        if (idempotencyKey is not null)
+        {
+            request.Headers.TryAddWithoutValidation("Idempotency-Key", idempotencyKey);
+        }
+
         if (adminMode)
         {
             OverlayAdminCredentialStore.Apply(request);
@@ -112,19 +119,25 @@ public sealed partial class EclipseApiService : IDisposable
 
         if (body is not null)
         {
-            var json = body is Dictionary<string, object?> dictionary
-                ? JsonSerializer.Serialize(dictionary, ApiJsonContext.Default.DictionaryStringObject)
-                : JsonSerializer.Serialize(body, body.GetType(), ApiJsonContext.Default);
+            var json = JsonSerializer.Serialize(body, body.GetType(), BodyJsonOptions);
             request.Content = new StringContent(json, Encoding.UTF8, "application/json");
         }
 
         using var response = await this.httpClient.SendAsync(request, cancellationToken);
-        if (response.StatusCode is HttpStatusCode.Unauthorized or HttpStatusCode.Forbidden)
+        if (!response.IsSuccessStatusCode)
         {
-            throw new EclipseApiException((int)response.StatusCode, await ReadPayloadAsync(response, ApiJsonContext.Default.ApiErrorPayload, cancellationToken));
+            try
+            {
+                throw new OverlayApiException((int)response.StatusCode, await ReadPayloadAsync(response, ApiJsonContext.Default.ApiErrorPayload, cancellationToken));
+            }
+            catch (OverlayApiException exception) when (exception.Payload is { UpdateRequired: true } payload)
+            {
+                this.OnUpdateRequired(payload);
+                throw;
+            }
         }
 
-        return await ReadPayloadAsync(response, typeInfo, cancellationToken) ?? default;
+        return await ReadPayloadAsync(response, typeInfo, cancellationToken) ?? throw new OverlayApiException((int)response.StatusCode, null);
     }
 
     private static async Task<T?> ReadPayloadAsync<T>(HttpResponseMessage response, JsonTypeInfo<T> typeInfo, CancellationToken cancellationToken)
@@ -138,7 +151,7 @@ public sealed partial class EclipseApiService : IDisposable
         var payload = await JsonSerializer.DeserializeAsync(stream, typeInfo, cancellationToken);
         if (!response.IsSuccessStatusCode)
         {
-            throw new EclipseApiException((int)response.StatusCode, typeInfo.Type == typeof(ApiErrorPayload)
+            throw new OverlayApiException((int)response.StatusCode, typeInfo.Type == typeof(ApiErrorPayload)
                 ? payload as ApiErrorPayload
                 : null);
         }
@@ -147,9 +160,9 @@ public sealed partial class EclipseApiService : IDisposable
     }
 }
 
-public sealed class EclipseApiException : Exception
+public sealed class OverlayApiException : Exception
 {
-    public EclipseApiException(int statusCode, ApiErrorPayload? payload)
+    public OverlayApiException(int statusCode, ApiErrorPayload? payload)
         : base(BuildMessage(statusCode, payload))
     {
         this.StatusCode = statusCode;
@@ -160,8 +173,14 @@ public sealed class EclipseApiException : Exception
 
     public ApiErrorPayload? Payload { get; }
 
+    public string Code => this.Payload?.Code ?? string.Empty;
+
+    public long CooldownMs => this.Payload?.CooldownMs ?? 0;
+
+    public bool HasCooldown => this.CooldownMs > 0;
+
     private static string BuildMessage(int statusCode, ApiErrorPayload? payload)
         => payload is null
             ? $"Eclipse API request failed with HTTP {statusCode}."
-            : $"Eclipse API request failed ({payload.ReasonCode ?? payload.ErrorCode ?? statusCode.ToString()}): {payload.Message ?? payload.Error ?? payload.Reason}";
+            : $"Eclipse API request failed ({payload.Code}): {payload.Message}";
 }

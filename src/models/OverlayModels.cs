@@ -5,6 +5,7 @@ public sealed class ActionEnvelope
     public bool Ok { get; set; }
     public bool Created { get; set; }
     public QueuedAction Action { get; set; } = new();
+    public long? SlayCooldownMs { get; set; }
 }
 
 public sealed class QueuedAction
@@ -36,4 +37,5 @@ public sealed class ApiErrorPayload
     public bool UpdateRequired { get; set; }
     public string FeedUrl { get; set; } = string.Empty;
     public string InstallerUrl { get; set; } = string.Empty;
+    public long? CooldownMs { get; set; }
 }
