@@ -174,6 +174,7 @@ public sealed class MarketplaceListingActionResponse
     public bool Created { get; set; }
     public MarketplaceListing Listing { get; set; } = new();
     public string ActionId { get; set; } = string.Empty;
+    public string Message { get; set; } = string.Empty;
 }
 
 public sealed class MarketplacePurchaseResponse

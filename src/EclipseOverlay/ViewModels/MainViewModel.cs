@@ -48,44 +48,6 @@ public sealed partial class MainViewModel : ObservableObject, IDisposable
 		}
 	}
 
-	private async Task CancelMarketplaceListingAsync(object? parameter)
-	{
-		if (parameter is not MarketplaceListing listing || !listing.CanCancel)
-		{
-			return;
-		}
-		IsBusy = true;
-		ReportStatus("Cancelling marketplace listing...", NotificationKind.Progress, key: "market-cancel");
-		try
-		{
-			var response = await _apiClient.CancelMarketplaceListingAsync(listing.Id);
-			var queued = await WaitForMarketplaceActionAsync(response.ActionId);
-			await RefreshAsync(true);
-			var message = queued?.Status switch
-			{
-				"completed" when queued.Result?.Ok == true => "Marketplace listing cancelled. The dinosaur can be used again.",
-				"failed" or "expired" => queued.Result?.Message ?? "The listing could not be cancelled.",
-				_ => "Cancellation accepted. It will finish safely in the background.",
-			};
-			var state = queued?.Status switch
-			{
-				"completed" when queued.Result?.Ok == true => NotificationKind.Success,
-				"failed" or "expired" => NotificationKind.Error,
-				_ => NotificationKind.Warning,
-			};
-			ReportStatus(message, state, state != NotificationKind.Success, "market-cancel");
-		}
-		catch (Exception exception)
-		{
-			ReportStatus(FormatActionError("Marketplace cancellation", exception), NotificationKind.Error, true, "market-cancel");
-			await RefreshMarketplaceAsync(true);
-		}
-		finally
-		{
-			IsBusy = false;
-		}
-	}
-
 	private async Task LoadAdminAsync(string? selectedSteamId)
 	{
 		var bootstrap = await _apiClient.GetAdminBootstrapAsync();

@@ -161,6 +161,9 @@ public sealed partial class MainViewModel : ObservableObject, IDisposable
         Notifications.Publish(normalized, kind ?? InferNotificationKind(normalized), persistent, operationKey);
     }
 
+    private void ReportStatus(string message, NotificationKind kind, bool? isError = null, string? key = null, string? operationKey = null) =>
+        ReportStatus(message, kind, persistent: isError, operationKey: key ?? operationKey);
+
     private static NotificationKind InferNotificationKind(string message)
     {
         if (message.EndsWith("...", StringComparison.Ordinal))
@@ -381,7 +384,7 @@ public sealed partial class MainViewModel : ObservableObject, IDisposable
             var response = await _apiClient.PurchaseMarketplaceListingAsync(listing.Id, destinationSlot);
             var purchaseMessage = await WaitForMarketplacePurchaseAsync(response.Purchase);
             MarketplacePurchase? completedPurchase = purchaseMessage;
-            await RefreshAsync(preserveStatus: true);
+            await RefreshAsync(quiet: true);
 
             ReportStatus(
                 completedPurchase.Status switch
@@ -408,7 +411,7 @@ public sealed partial class MainViewModel : ObservableObject, IDisposable
                 NotificationKind.Error,
                 persistent: true,
                 operationKey: "market-buy");
-            await RefreshMarketplaceAsync(preserveStatus: true);
+            await RefreshMarketplaceAsync(quiet: true);
         }
         finally
         {

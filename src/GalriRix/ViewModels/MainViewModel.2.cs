@@ -5,8 +5,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
-using System.Windows;
-using System.Windows.Media;
 using GalriRix.Models;
 using GalriRix.Services;
 
@@ -261,7 +259,7 @@ public sealed partial class MainViewModel : ObservableObject, IDisposable
             var response = await _apiClient.CreateMarketplaceListingAsync(
                 slot,
                 parsedPrice);
-            var action = await WaitForMarketplaceActionAsync(response.Action.Id);
+            var action = await WaitForMarketplaceActionAsync(response.ActionId);
             await RefreshMarketplaceAsync(quiet: true);
 
             if (action?.Status == "succeeded")
@@ -276,9 +274,9 @@ public sealed partial class MainViewModel : ObservableObject, IDisposable
             else if (action?.Status is "failed" or "cancelled")
             {
                 ReportStatus(
-                    string.IsNullOrWhiteSpace(action.Message)
+                    string.IsNullOrWhiteSpace(action.Result?.Message)
                         ? "The dinosaur marketplace listing could not be created."
-                        : action.Message,
+                        : action.Result.Message,
                     NotificationKind.Error,
                     isError: true);
             }
@@ -303,67 +301,6 @@ public sealed partial class MainViewModel : ObservableObject, IDisposable
         }
     }
 
-    private async Task BuyMarketplaceListingAsync(object parameter)
-    {
-        if (!CanBuyMarketplaceListing(parameter)
-            || parameter is not MarketplaceListing listing
-            || MarketplaceDestinationSlot is not { } slot)
-        {
-            return;
-        }
-
-        IsBusy = true;
-        ReportStatus(
-            $"Reserving {listing.DinosaurName} in locked slot {slot}...",
-            NotificationKind.Info,
-            operationKey: "market-buy");
-
-        try
-        {
-            var started = await _apiClient.BuyMarketplaceListingAsync(listing.Id, slot);
-            var purchase = await WaitForMarketplacePurchaseAsync(started.Purchase);
-            await RefreshMarketplaceAsync(quiet: true);
-
-            if (purchase.Status == "completed")
-            {
-                CoinBalance = purchase.BuyerCoins;
-                OnPropertyChanged(nameof(CoinBalanceDisplay));
-                OnPropertyChanged(nameof(LoyaltySummary));
-                SelectedMarketplaceSection = "account";
-                ReportStatus(
-                    $"{listing.DinosaurName} was delivered to locked slot {slot}.",
-                    NotificationKind.Success);
-            }
-            else if (purchase.Status is "failed" or "manual_review")
-            {
-                ReportStatus(
-                    string.IsNullOrWhiteSpace(purchase.FailureReason)
-                        ? "The marketplace purchase requires review before any refund is granted."
-                        : purchase.FailureReason,
-                    NotificationKind.Error,
-                    isError: true);
-            }
-            else
-            {
-                ReportStatus(
-                    "The purchase was reserved. Keep the Overlay open while the game server delivers it.",
-                    NotificationKind.Info);
-            }
-        }
-        catch (Exception exception)
-        {
-            ReportStatus(
-                FormatActionError("Marketplace purchase", exception),
-                NotificationKind.Error,
-                isError: true,
-                operationKey: "market-buy");
-        }
-        finally
-        {
-            IsBusy = false;
-        }
-    }
-
     private async Task CancelMarketplaceListingAsync(object parameter)
     {
         if (!CanManageMarketplace
@@ -375,7 +312,7 @@ public sealed partial class MainViewModel : ObservableObject, IDisposable
 
         IsBusy = true;
         ReportStatus(
-            $"Queueing cancellation for {listing.DinosaurName}...",
+            $"Queueing cancellation for {listing.Species}...",
             NotificationKind.Info,
             operationKey: "market-cancel");
 
@@ -689,33 +626,33 @@ public sealed partial class MainViewModel : ObservableObject, IDisposable
                 SlayCommand.RaiseCanExecuteChanged();
             }
 
-            var action = await WaitForActionAsync(result.Action.Id);
+            var action = await WaitForMarketplaceActionAsync(result.Action.Id);
             if (action is not null)
             {
                 switch (action.Status)
                 {
                     case "succeeded":
                         ReportStatus(
-                            string.IsNullOrWhiteSpace(action.Message)
+                            string.IsNullOrWhiteSpace(action.Result?.Message)
                                 ? GetActionLabel(actionType) + " succeeded."
-                                : action.Message,
+                                : action.Result.Message,
                             NotificationKind.Success,
                             operationKey: actionType);
                         break;
                     case "failed":
                         ReportStatus(
-                            string.IsNullOrWhiteSpace(action.Message)
+                            string.IsNullOrWhiteSpace(action.Result?.Message)
                                 ? "That game-server action failed."
-                                : action.Message,
+                                : action.Result.Message,
                             NotificationKind.Error,
                             isError: true,
                             operationKey: actionType);
                         break;
                     case "cancelled":
                         ReportStatus(
-                            string.IsNullOrWhiteSpace(action.Message)
+                            string.IsNullOrWhiteSpace(action.Result?.Message)
                                 ? "That game-server action was cancelled."
-                                : action.Message,
+                                : action.Result.Message,
                             NotificationKind.Warning,
                             operationKey: actionType);
                         break;

@@ -127,7 +127,7 @@ public sealed partial class MainViewModel : ObservableObject, IDisposable
             AdminGrantPrimeGrows = "0";
             AdminGrantCoins = "0";
             ReportStatus("Admin grant completed and audited. The player did not need to be online.", NotificationKind.Success, key: "admin-grant");
-            await RefreshAdminAfterWriteAsync(targetSteamId);
+            await LoadAdminAsync(targetSteamId);
         }
         catch (Exception ex) { ReportStatus(FormatActionError("Admin grant", ex), NotificationKind.Error, true, "admin-grant"); }
         finally { AdminBusy = false; }
@@ -168,7 +168,7 @@ public sealed partial class MainViewModel : ObservableObject, IDisposable
             AdminBalanceAmount = "0";
             ClearAdminBalancePreview();
             ReportStatus("Balance correction completed and audited by both services.", NotificationKind.Success, key: "admin-balance");
-            await RefreshAdminAfterWriteAsync(targetSteamId);
+            await LoadAdminAsync(targetSteamId);
         }
         catch (Exception ex)
         {
@@ -195,7 +195,7 @@ public sealed partial class MainViewModel : ObservableObject, IDisposable
             await _apiClient.QueueAdminActionAsync(target.SteamId, type, AdminReason.Trim());
             AdminReason = string.Empty;
             ReportStatus(type == "rescue" ? "Admin rescue queued and audited." : "State refresh queued and audited.", NotificationKind.Success, key: "admin-action");
-            await RefreshAdminAfterWriteAsync(target.SteamId);
+            await LoadAdminAsync(target.SteamId);
         }
         catch (Exception ex) { ReportStatus(FormatActionError("Admin action", ex), NotificationKind.Error, true, "admin-action"); }
         finally { AdminBusy = false; }
@@ -209,7 +209,7 @@ public sealed partial class MainViewModel : ObservableObject, IDisposable
             await _apiClient.SetAdminAccessAsync(AdminAccessSteamId, AdminAccessRole, AdminAccessDisplayName.Trim(), AdminReason.Trim());
             AdminReason = string.Empty;
             ReportStatus("Admin access updated and audited.", NotificationKind.Success, key: "admin-access");
-            await RefreshAdminAfterWriteAsync(AdminSelectedPlayer?.SteamId);
+            await LoadAdminAsync(AdminSelectedPlayer?.SteamId);
         }
         catch (Exception ex) { ReportStatus(FormatActionError("Admin access", ex), NotificationKind.Error, true, "admin-access"); }
         finally { AdminBusy = false; }
@@ -225,7 +225,7 @@ public sealed partial class MainViewModel : ObservableObject, IDisposable
             AdminSettings = response.Settings;
             AdminReason = string.Empty;
             ReportStatus("Global admin policy saved and audited.", NotificationKind.Success, key: "admin-settings");
-            await RefreshAdminAfterWriteAsync(AdminSelectedPlayer?.SteamId);
+            await LoadAdminAsync(AdminSelectedPlayer?.SteamId);
         }
         catch (Exception ex) { ReportStatus(FormatActionError("Admin policy update", ex), NotificationKind.Error, true, "admin-settings"); }
         finally { AdminBusy = false; }
@@ -255,7 +255,7 @@ public sealed partial class MainViewModel : ObservableObject, IDisposable
             await _apiClient.RemoveAdminAccessAsync(assignment.SteamId, AdminReason.Trim());
             AdminReason = string.Empty;
             ReportStatus("Admin access removed and audited.", NotificationKind.Success, key: "admin-access");
-            await RefreshAdminAfterWriteAsync(AdminSelectedPlayer?.SteamId);
+            await LoadAdminAsync(AdminSelectedPlayer?.SteamId);
         }
         catch (Exception ex) { ReportStatus(FormatActionError("Admin access removal", ex), NotificationKind.Error, true, "admin-access"); }
         finally { AdminBusy = false; }

@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
 using System.Text.Json;
-using System.Windows.Threading;
 
 namespace GalriRix.ViewModels;
 

@@ -1,5 +1,4 @@
 using CompiledPatterns;
-using GalriRix.Commands;
 using GalriRix.Models;
 using GalriRix.Services;
 
@@ -76,6 +75,7 @@ public sealed partial class MainViewModel : ObservableObject, IDisposable
     private string[] _marketplaceSpeciesFilters = ["All dinosaurs"];
     private string _marketplaceSortOption = "Newest listed";
     private string _marketplaceViewMode = "landing";
+    private string _selectedMarketplaceSection = "browse";
     private int _marketplacePage = 1;
 
     public NotificationCenter Notifications { get; } = new();

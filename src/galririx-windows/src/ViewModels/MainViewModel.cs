@@ -1,27 +1,21 @@
-using System.Media;
-using Microsoft.Web.WebView2.Core;
 using GalriRix.Models;
 using GalriRix.Services;
-using GalriRix.Utilities;
 
 namespace GalriRix.ViewModels;
 
 public sealed partial class MainViewModel : ObservableObject, IDisposable
 {
-    private string _questCompletionTitle = "";
     public string QuestCompletionTitle
     {
         get => _questCompletionTitle;
         private set => SetProperty(ref _questCompletionTitle, value);
     }
 
-    private string _questCompletionReward = "";
     public string QuestCompletionReward
     {
         get => _questCompletionReward;
         private set => SetProperty(ref _questCompletionReward, value);
     }
-    private bool _marketplaceEnabled;
     public bool MarketplaceEnabled
     {
         get => _marketplaceEnabled;
@@ -39,7 +33,6 @@ public sealed partial class MainViewModel : ObservableObject, IDisposable
         ? $"Coins only | {_marketplaceFeeBps / 100.0:0.##}% seller fee | {_marketplaceMaxActiveListings} active listings | {Math.Max(1L, _marketplaceListingDurationMs / 86_400_000L)} days"
         : "The dinosaur marketplace is currently disabled.";
 
-    private string _marketplaceViewMode = MarketplaceLandingMode;
     public string MarketplaceViewMode
     {
         get => _marketplaceViewMode;
@@ -57,12 +50,16 @@ public sealed partial class MainViewModel : ObservableObject, IDisposable
     public bool IsMarketplaceLandingMode => MarketplaceViewMode == MarketplaceLandingMode;
     public bool IsMarketplaceSellMode => MarketplaceViewMode == MarketplaceSellMode;
     public bool IsMarketplaceBuyMode => MarketplaceViewMode == MarketplaceBuyMode;
+    public string SelectedMarketplaceSection
+    {
+        get => _selectedMarketplaceSection;
+        set => SetProperty(ref _selectedMarketplaceSection, value);
+    }
     public int MarketplaceMinimumPrice => _marketplaceMinimumPrice;
     public int MarketplaceMaximumPrice => _marketplaceMaximumPrice;
     public int MarketplaceListingDays => Math.Max(1, (int)(_marketplaceListingDurationMs / 86_400_000L));
     public double MarketplaceSellerFeePercent => _marketplaceFeeBps / 100.0;
 
-    private string _marketplacePrice = "";
     public string MarketplacePrice
     {
         get => _marketplacePrice;
@@ -76,7 +73,6 @@ public sealed partial class MainViewModel : ObservableObject, IDisposable
         }
     }
 
-    private int? _marketplaceSourceSlot;
     public int? MarketplaceSourceSlot
     {
         get => _marketplaceSourceSlot;
@@ -89,7 +85,6 @@ public sealed partial class MainViewModel : ObservableObject, IDisposable
         }
     }
 
-    private int? _marketplaceDestinationSlot;
     public int? MarketplaceDestinationSlot
     {
         get => _marketplaceDestinationSlot;
@@ -234,7 +229,6 @@ public sealed partial class MainViewModel : ObservableObject, IDisposable
         string.Equals(current.Message, refreshed.Message, StringComparison.Ordinal) &&
         current.At == refreshed.At;
 
-    private MarketplaceListing[] _marketplaceListings = [];
     public MarketplaceListing[] MarketplaceListings
     {
         get => _marketplaceListings;
@@ -250,7 +244,6 @@ public sealed partial class MainViewModel : ObservableObject, IDisposable
         }
     }
 
-    private MarketplaceListing[] _filteredMarketplaceListings = [];
     public MarketplaceListing[] FilteredMarketplaceListings
     {
         get => _filteredMarketplaceListings;
@@ -264,14 +257,12 @@ public sealed partial class MainViewModel : ObservableObject, IDisposable
         }
     }
 
-    private MarketplaceListing[] _pagedMarketplaceListings = [];
     public MarketplaceListing[] PagedMarketplaceListings
     {
         get => _pagedMarketplaceListings;
         private set => SetProperty(ref _pagedMarketplaceListings, value);
     }
 
-    private int _marketplacePage = 1;
     public int MarketplacePage => _marketplacePage;
 
     public int MarketplacePageSize => 6;
@@ -283,7 +274,6 @@ public sealed partial class MainViewModel : ObservableObject, IDisposable
     public bool CanGoToPreviousMarketplacePage => MarketplacePage > 1;
     public bool CanGoToNextMarketplacePage => MarketplacePage < MarketplaceTotalPages;
 
-    private string _marketplaceSearchText = string.Empty;
     public string MarketplaceSearchText
     {
         get => _marketplaceSearchText;
@@ -298,7 +288,6 @@ public sealed partial class MainViewModel : ObservableObject, IDisposable
 
     public string[] MarketplaceDietFilters => DinosaurCatalog.DietFilters;
 
-    private string _marketplaceDietFilter = "All diets";
     public string MarketplaceDietFilter
     {
         get => _marketplaceDietFilter;
@@ -314,14 +303,12 @@ public sealed partial class MainViewModel : ObservableObject, IDisposable
         }
     }
 
-    private string[] _marketplaceSpeciesFilters = [AllMarketplaceSpecies];
     public string[] MarketplaceSpeciesFilters
     {
         get => _marketplaceSpeciesFilters;
         private set => SetProperty(ref _marketplaceSpeciesFilters, value);
     }
 
-    private string _marketplaceSpeciesFilter = AllMarketplaceSpecies;
     public string MarketplaceSpeciesFilter
     {
         get => _marketplaceSpeciesFilter;
@@ -337,7 +324,6 @@ public sealed partial class MainViewModel : ObservableObject, IDisposable
         }
     }
 
-    private string _marketplaceSortOption = MarketplaceSortNewest;
     public string MarketplaceSortOption
     {
         get => _marketplaceSortOption;
@@ -358,7 +344,6 @@ public sealed partial class MainViewModel : ObservableObject, IDisposable
         $" | page {MarketplacePage:N0}/{MarketplaceTotalPages:N0}";
     public bool HasFilteredMarketplaceListings => FilteredMarketplaceListings.Length > 0;
 
-    private MarketplaceListing[] _myMarketplaceListings = [];
     public MarketplaceListing[] MyMarketplaceListings
     {
         get => _myMarketplaceListings;
@@ -405,7 +390,6 @@ public sealed partial class MainViewModel : ObservableObject, IDisposable
     public string MarketplaceCompletedListingsText =>
         $"LISTING HISTORY ({CompletedMarketplaceListings.Length:N0})";
 
-    private MarketplacePurchase[] _marketplacePurchases = [];
     public MarketplacePurchase[] MarketplacePurchases
     {
         get => _marketplacePurchases;
