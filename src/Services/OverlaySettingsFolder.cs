@@ -1,3 +1,5 @@
+using System.IO;
+
 namespace GalriRix.Services;
 
 internal static class OverlaySettingsFolder
