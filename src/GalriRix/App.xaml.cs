@@ -59,7 +59,7 @@ public partial class App : Application
         UpdatePolicyResponse policy;
         try
         {
-            using var client = new OverlayApiClient();
+            using var client = new OverlayApiClient("https://ui-api.game-server.example");
             policy = await client.GetUpdatePolicyAsync();
         }
         catch (Exception exception)

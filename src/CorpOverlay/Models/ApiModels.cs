@@ -59,7 +59,7 @@ public sealed class AdminDashboard
 {
     public AdminDashboardCounts Counts { get; set; } = new();
     public AdminServerSummary[] Servers { get; set; } = Array.Empty<AdminServerSummary>();
-    public Dictionary<string, AdminServiceHealthItem> Services { get; set; } = new(StringComparer.OrdinalIgnoreCase);
+    public AdminServiceHealthItem[] Services { get; set; } = Array.Empty<AdminServiceHealthItem>();
 }
 
 public sealed class AdminAccess
