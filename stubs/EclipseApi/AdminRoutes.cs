@@ -289,11 +289,11 @@ internal static class AdminRoutes
                 openPurchases = state.Purchases.Count(purchase => purchase.Open), voicePlayers, adminAccounts = state.Assignments.Count
             },
             servers = new[] { new { id = StubState.ServerId, online = true, version = typeof(StubState).Assembly.GetName().Version?.ToString(3), updatedAt = StubState.Now } },
-            services = new Dictionary<string, object>
+            services = new object[]
             {
-                ["gameServer"] = new { ok = true, label = "Game server online", checkedAt = StubState.Now, playerCount = state.Players.Values.Count(player => player.Online) },
-                ["bank"] = new { ok = true, label = "Bank linked", checkedAt = StubState.Now, linkedAccounts = state.Players.Count },
-                ["voice"] = new { ok = true, label = "Voice ready", checkedAt = StubState.Now, playerCount = voicePlayers }
+                new { ok = true, label = "Game server online", checkedAt = StubState.Now, playerCount = state.Players.Values.Count(player => player.Online) },
+                new { ok = true, label = "Bank linked", checkedAt = StubState.Now, linkedAccounts = state.Players.Count },
+                new { ok = true, label = "Voice ready", checkedAt = StubState.Now, playerCount = voicePlayers }
             }
         };
     }
