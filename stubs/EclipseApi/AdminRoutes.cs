@@ -1,3 +1,4 @@
+// Part of the in-memory stand-in of the Eclipse UI API (not the real game server): the admin routes.
 using static EclipseApi.Api;
 
 namespace EclipseApi;

@@ -1,3 +1,4 @@
+// Part of the in-memory stand-in of the Eclipse UI API (not the real game server): hosting, the version check and request bodies.
 using System.Globalization;
 using System.Text;
 using System.Text.Json;

@@ -1,3 +1,4 @@
+// Part of the in-memory stand-in of the Eclipse UI API (not the real game server): the game-side link route and the player routes.
 using System.Buffers.Text;
 using System.Security.Cryptography;
 using static EclipseApi.Api;

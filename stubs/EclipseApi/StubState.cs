@@ -1,3 +1,4 @@
+// Part of the in-memory stand-in of the Eclipse UI API (not the real game server): its players, dinosaurs, actions, listings and admin state.
 using System.Globalization;
 using System.Security.Cryptography;
 using System.Text.RegularExpressions;
