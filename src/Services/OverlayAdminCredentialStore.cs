@@ -4,7 +4,7 @@ using System.Net.Http;
 
 public static class OverlayAdminCredentialStore
 {
-    public static string? PlayerToken { get; set; } = Environment.GetEnvironmentVariable("ECLIPSE_PLAYER_TOKEN");
+    public static string? PlayerToken { get; } = Environment.GetEnvironmentVariable("ECLIPSE_PLAYER_TOKEN");
 
     public static void Apply(HttpRequestMessage request)
     {

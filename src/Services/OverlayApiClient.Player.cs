@@ -6,7 +6,7 @@ public sealed partial class OverlayApiClient
 {
     public event EventHandler<UpdatePolicyResponse>? UpdateRequired;
 
-    public void SetToken(string? token) => this.playerToken = OverlayAdminCredentialStore.PlayerToken = token;
+    public void SetToken(string? token) => this.playerToken = token;
 
     public async Task<UpdatePolicyResponse> GetUpdatePolicyAsync(CancellationToken cancellationToken = default)
         => await SendAsync("/api/v1/update-policy", HttpMethod.Get, null, ApiJsonContext.Default.UpdatePolicyResponse, cancellationToken);
