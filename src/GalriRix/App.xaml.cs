@@ -103,7 +103,7 @@ public partial class App : Application
         try
         {
             var path = Path.Combine(Path.GetTempPath(), "EclipseOverlay-Setup.exe");
-            using (var http = new HttpClient())
+            using (var http = OverlaySecureHttp.CreateClient(TimeSpan.FromMinutes(5)))
             {
                 await File.WriteAllBytesAsync(path, await http.GetByteArrayAsync(policy.InstallerUrl));
             }

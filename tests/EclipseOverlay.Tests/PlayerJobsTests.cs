@@ -1,5 +1,4 @@
 using System.Net;
-using System.Text.Json;
 using GalriRix.Models;
 using GalriRix.Services;
 
@@ -55,13 +54,14 @@ public sealed class PlayerJobsTests
     {
         await using var server = await StandIn.StartAsync();
         var viewModel = await server.PairAsync(new { name = "Kato" });
-        var token = Token(server);
+        var token = new SessionStore().Load();
+        Assert.NotNull(token);
 
         await viewModel.DisconnectCommand.RunAsync();
         Assert.False(viewModel.IsPaired);
         Assert.Equal(("Steam account", "This PC has been disconnected."), (viewModel.PlayerName, viewModel.StatusMessage));
         Assert.False(File.Exists(Path.Combine(server.Scope.Root, "session.bin")));
-        using var response = await SendAsync(server, HttpMethod.Get, "/api/v1/bootstrap", token);
+        using var response = await server.SendAsync(HttpMethod.Get, "/api/v1/bootstrap", token);
         Assert.Equal(HttpStatusCode.Unauthorized, response.StatusCode);
         Assert.Contains("session_invalid", await response.Content.ReadAsStringAsync());
     }
@@ -94,7 +94,7 @@ public sealed class PlayerJobsTests
         var viewModel = await server.PairAsync(new { name = "Ivo" });
         var reset = false;
         viewModel.SessionReset += (_, _) => reset = true;
-        using var revoked = await SendAsync(server, HttpMethod.Post, "/api/v1/session/revoke", Token(server));
+        using var revoked = await server.SendAsync(HttpMethod.Post, "/api/v1/session/revoke");
         Assert.Equal(HttpStatusCode.OK, revoked.StatusCode);
 
         await viewModel.RefreshCommand.RunAsync();
@@ -118,10 +118,4 @@ public sealed class PlayerJobsTests
         Assert.Equal(("999.0.0", AppVersion.Current), (policy!.MinimumVersion, policy.CurrentVersion));
         Assert.StartsWith("Refresh failed.", viewModel.StatusMessage);
     }
-
-    private static string Token(StandIn server) =>
-        JsonDocument.Parse(File.ReadAllText(Path.Combine(server.Scope.Root, "session.bin"))).RootElement.GetProperty("token").GetString()!;
-
-    private static Task<HttpResponseMessage> SendAsync(StandIn server, HttpMethod method, string path, string token) =>
-        server.Http.SendAsync(new HttpRequestMessage(method, server.BaseUrl + path) { Headers = { { "X-Player-Token", token } } });
 }

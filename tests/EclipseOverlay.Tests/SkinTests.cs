@@ -95,9 +95,7 @@ public sealed class SkinTests
 
     private static async Task<(string, string, int)> SkinAsync(StandIn server)
     {
-        var token = JsonDocument.Parse(File.ReadAllText(Path.Combine(server.Scope.Root, "session.bin"))).RootElement.GetProperty("token").GetString();
-        using var request = new HttpRequestMessage(HttpMethod.Get, server.BaseUrl + "/api/v1/bootstrap") { Headers = { { "X-Player-Token", token } } };
-        using var response = await server.Http.SendAsync(request);
+        using var response = await server.SendAsync(HttpMethod.Get, "/api/v1/bootstrap");
         var state = (await response.Content.ReadFromJsonAsync<JsonElement>()).GetProperty("state");
         return (state.GetProperty("skinCode").GetString()!, string.Join(' ', state.GetProperty("skinColors").EnumerateArray()), state.GetProperty("skinPattern").GetInt32());
     }

@@ -2,6 +2,7 @@ using System.Net.Http.Json;
 using System.Text.Json;
 using System.Windows.Input;
 using EclipseApi;
+using GalriRix.Services;
 using GalriRix.ViewModels;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
@@ -43,6 +44,10 @@ public sealed class StandIn : IAsyncDisposable
         var body = await response.Content.ReadFromJsonAsync<JsonElement>();
         return (body.GetProperty("steamId").GetString()!, body.GetProperty("code").GetString()!);
     }
+
+    // A request as the paired player, with the token the overlay saved (or another one).
+    public Task<HttpResponseMessage> SendAsync(HttpMethod method, string path, string? token = null) =>
+        Http.SendAsync(new HttpRequestMessage(method, BaseUrl + path) { Headers = { { "X-Player-Token", token ?? new SessionStore().Load() } } });
 
     public MainViewModel NewViewModel()
     {
