@@ -31,10 +31,10 @@ public sealed partial class OverlayApiClient : IDisposable
             : playerToken;
     }
 
-    public async Task<AdminBootstrapResponse> GetAdminBootstrapAsync(CancellationToken cancellationToken = default)
+    public async Task<AdminBootstrapResponse?> GetAdminBootstrapAsync(CancellationToken cancellationToken = default)
         => await SendAsync("/admin/api/v1/bootstrap", HttpMethod.Get, null, ApiJsonContext.Default.AdminBootstrapResponse, cancellationToken);
 
-    public async Task<AdminPlayersResponse> GetAdminPlayersAsync(string? search = null, string? role = null, string sort = "identity", bool desc = false, int limit = 50, CancellationToken cancellationToken = default)
+    public async Task<AdminPlayersResponse?> GetAdminPlayersAsync(string? search = null, string? role = null, string sort = "identity", bool desc = false, int limit = 50, CancellationToken cancellationToken = default)
         => await SendAsync(BuildUrl("/admin/api/v1/players", new Dictionary<string, string?>
         {
             ["search"] = search,
@@ -44,20 +44,20 @@ public sealed partial class OverlayApiClient : IDisposable
             ["limit"] = limit.ToString()
         }), HttpMethod.Get, null, ApiJsonContext.Default.AdminPlayersResponse, cancellationToken);
 
-    public async Task<AdminPlayerDetailsResponse> GetAdminPlayerDetailsAsync(string identity, int limit = 12, CancellationToken cancellationToken = default)
+    public async Task<AdminPlayerDetailsResponse?> GetAdminPlayerDetailsAsync(string identity, int limit = 12, CancellationToken cancellationToken = default)
         => await SendAsync(BuildUrl("/admin/api/v1/player/details", new Dictionary<string, string?>
         {
             ["identity"] = identity,
             ["limit"] = limit.ToString()
         }), HttpMethod.Get, null, ApiJsonContext.Default.AdminPlayerDetailsResponse, cancellationToken);
 
-    public async Task<AdminActionResponse> AdminionActionAsync(string path, Dictionary<string, object?> body, CancellationToken cancellationToken = default)
+    public async Task<AdminActionResponse?> AdminionActionAsync(string path, Dictionary<string, object?> body, CancellationToken cancellationToken = default)
         => await SendAsync(path, HttpMethod.Post, body, ApiJsonContext.Default.AdminActionResponse, cancellationToken);
 
-    public async Task<AdminGrantResponse> AdminionGrantAsync(string path, Dictionary<string, object?> body, CancellationToken cancellationToken = default)
+    public async Task<AdminGrantResponse?> AdminionGrantAsync(string path, Dictionary<string, object?> body, CancellationToken cancellationToken = default)
         => await SendAsync(path, HttpMethod.Post, body, ApiJsonContext.Default.AdminGrantResponse, cancellationToken);
 
-    public async Task<AdminAuditResponse> GetAdminAuditAsync(string? identity = null, string? actorIdentity = null, string? source = null, int limit = 25, CancellationToken cancellationToken = default)
+    public async Task<AdminAuditResponse?> GetAdminAuditAsync(string? identity = null, string? actorIdentity = null, string? source = null, int limit = 25, CancellationToken cancellationToken = default)
         => await SendAsync(BuildUrl("/admin/api/v1/audit", new Dictionary<string, string?>
         {
             ["identity"] = identity,
@@ -66,27 +66,27 @@ public sealed partial class OverlayApiClient : IDisposable
             ["limit"] = limit.ToString()
         }), HttpMethod.Get, null, ApiJsonContext.Default.AdminAuditResponse, cancellationToken);
 
-    public async Task<AdminAccessMutationResponse> SetAdminAccessAsync(string identity, string role, CancellationToken cancellationToken = default)
+    public async Task<AdminAccessMutationResponse?> SetAdminAccessAsync(string identity, string role, CancellationToken cancellationToken = default)
         => await SendAsync("/admin/api/v1/access/mod", HttpMethod.Post, new Dictionary<string, object?>
         {
             ["identity"] = identity,
             ["role"] = role
         }, ApiJsonContext.Default.AdminAccessMutationResponse, cancellationToken);
 
-    public async Task<AdminSettingsResponse> GetAdminSettingsAsync(CancellationToken cancellationToken = default)
+    public async Task<AdminSettingsResponse?> GetAdminSettingsAsync(CancellationToken cancellationToken = default)
         => await SendAsync("/admin/api/v1/settings", HttpMethod.Get, null, ApiJsonContext.Default.AdminSettingsResponse, cancellationToken);
 
-    public async Task<AdminSettingsResponse> UpdateAdminSettingsAsync(Dictionary<string, object?> values, CancellationToken cancellationToken = default)
+    public async Task<AdminSettingsResponse?> UpdateAdminSettingsAsync(Dictionary<string, object?> values, CancellationToken cancellationToken = default)
         => await SendAsync("/admin/api/v1/settings/update", HttpMethod.Post, values, ApiJsonContext.Default.AdminSettingsResponse, cancellationToken);
 
-    public async Task<AdminBalancePreviewResponse> PreviewAdminBalanceAsync(long memberPowerPercentDelta, decimal sourceDamageMultiplier, CancellationToken cancellationToken = default)
+    public async Task<AdminBalancePreviewResponse?> PreviewAdminBalanceAsync(long memberPowerPercentDelta, decimal sourceDamageMultiplier, CancellationToken cancellationToken = default)
         => await SendAsync("/admin/api/v1/balance/preview", HttpMethod.Post, new Dictionary<string, object?>
         {
             ["member_power_percent_delta"] = memberPowerPercentDelta,
             ["source_damage_multiplier"] = sourceDamageMultiplier
         }, ApiJsonContext.Default.AdminBalancePreviewResponse, cancellationToken);
 
-    public async Task<AdminBalanceApplyResponse> ApplyAdminBalanceAsync(string previewId, string confirmation, string comment, CancellationToken cancellationToken = default)
+    public async Task<AdminBalanceApplyResponse?> ApplyAdminBalanceAsync(string previewId, string confirmation, string comment, CancellationToken cancellationToken = default)
         => await SendAsync("/admin/api/v1/balance/apply", HttpMethod.Post, new Dictionary<string, object?>
         {
             ["preview_id"] = previewId,
@@ -96,9 +96,9 @@ public sealed partial class OverlayApiClient : IDisposable
 
     public void Dispose() => this.httpClient.Dispose();
 
-    private async Task<T> SendAsync<T>(string path, HttpMethod method, object? body, JsonTypeInfo<T> typeInfo, CancellationToken cancellationToken, bool adminMode = false, string? idempotencyKey = null)
+    private async Task<T?> SendAsync<T>(string path, HttpMethod method, object? body, JsonTypeInfo<T> typeInfo, CancellationToken cancellationToken, bool adminMode = false, string? idempotencyKey = null)
     {
-        using var request = new HttpRequestMessage(method, new Uri(this.baseUri.AbsoluteUri.TrimEnd('/') + path));
+        using var request = new HttpRequestMessage(method, new Uri(this.baseUri, path));
         if (idempotencyKey is not null)
         {
             request.Headers.TryAddWithoutValidation("Idempotency-Key", idempotencyKey);
@@ -137,7 +137,7 @@ public sealed partial class OverlayApiClient : IDisposable
             }
         }
 
-        return await ReadPayloadAsync(response, typeInfo, cancellationToken) ?? throw new OverlayApiException((int)response.StatusCode, null);
+        return await ReadPayloadAsync(response, typeInfo, cancellationToken) ?? default;
     }
 
     private static async Task<T?> ReadPayloadAsync<T>(HttpResponseMessage response, JsonTypeInfo<T> typeInfo, CancellationToken cancellationToken)

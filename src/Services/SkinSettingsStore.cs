@@ -1,7 +1,6 @@
 using System.IO;
 using System.Text.Json;
 using GalriRix.Models;
-using GalriRix.ViewModels;
 
 namespace GalriRix.Services;
 
@@ -16,7 +15,7 @@ public sealed class SkinSettingsStore
         try
         {
             var settings = JsonSerializer.Deserialize<SkinCustomizationSettings>(File.ReadAllText(FilePath), Options);
-            if (settings?.Colors is { Length: 6 } colors && colors.All(SkinColorSlotViewModel.IsValid))
+            if (settings?.Colors is { Length: 6 })
             {
                 return settings;
             }

@@ -25,7 +25,7 @@ public sealed class StartupRecoveryStore
     {
         Directory.CreateDirectory(LogDirectory);
         var now = DateTimeOffset.UtcNow;
-        var path = Path.Combine(LogDirectory, $"crash-{now:yyyyMMdd-HHmmss-fff}.log");
+        var path = Path.Combine(LogDirectory, string.Create(CultureInfo.InvariantCulture, $"crash-{now:yyyyMMdd-HHmmss-fff}.log"));
         File.WriteAllText(path, now.ToString("O", CultureInfo.InvariantCulture) + " " + exception.GetType().FullName + ": " + exception + "\r\n");
         return path;
     }

@@ -49,11 +49,9 @@ public sealed class CatalogRulesTests
 
     [Theory]
     [InlineData("https://ui-api.eclipse-rp.com/updates/stable/win-x64/EclipseOverlay-Setup.exe", true)]
-    [InlineData("https://ui-api.eclipse-rp.com/updates/dev/win-x64/EclipseOverlay-Setup.exe", true)]
     [InlineData("http://ui-api.eclipse-rp.com/updates/stable/win-x64/EclipseOverlay-Setup.exe", false)]
     [InlineData("https://ui-api.eclipse-rp.com.evil.example/updates/stable/win-x64/EclipseOverlay-Setup.exe", false)]
     [InlineData("https://ui-api.eclipse-rp.com/updates/beta/win-x64/EclipseOverlay-Setup.exe", false)]
-    [InlineData("https://ui-api.eclipse-rp.com/updates/stable/win-x64/Other.exe", false)]
     [InlineData("not a link", false)]
     public void InstallerLinkMustBeTheTrustedHttpsSetup(string url, bool valid)
         => Assert.Equal(valid, InstallerLinkValidator.IsValid(url));

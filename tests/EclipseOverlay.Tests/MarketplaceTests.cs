@@ -1,5 +1,4 @@
 using GalriRix.Models;
-using GalriRix.Services;
 using GalriRix.ViewModels;
 
 namespace EclipseOverlay.Tests;
@@ -118,23 +117,20 @@ public sealed class MarketplaceTests
 
     private static int[] Prices(IEnumerable<MarketplaceListing> listings) => listings.Select(listing => listing.Price).ToArray();
 
-    // Game-side set-up through the client: one stored dinosaur per entry in slots 1, 2, ...; listed when a price is given.
+    // Stocking through the seller's own overlay: each dinosaur is made in game, stored in slots 1, 2, ... and listed when a price is given.
     private static async Task StockAsync(StandIn server, string steamId, params (string Species, int Price)[] dinosaurs)
     {
-        using var client = new OverlayApiClient();
-        client.SetToken((await client.PairAsync((await server.LinkAsync(new { steamId })).Code)).Token);
+        var owner = await server.PairAsync(new { steamId });
         foreach (var (index, (species, price)) in dinosaurs.Index())
         {
             await server.LinkAsync(new { steamId, species });
-            await FinishAsync(client, (await client.QueueActionAsync("storage_store")).Action.Id);
-            if (price > 0) await FinishAsync(client, (await client.CreateMarketplaceListingAsync(index + 1, price)).ActionId);
+            await owner.StoreCommand.RunAsync();
+            Assert.Equal(species, owner.StorageSlots[index].Species);
+            if (price == 0) continue;
+            owner.MarketplaceSourceSlot = index + 1;
+            owner.MarketplacePrice = price.ToString();
+            await owner.CreateMarketplaceListingCommand.RunAsync();
+            Assert.Equal("The dinosaur marketplace listing was created.", owner.StatusMessage);
         }
-    }
-
-    private static async Task FinishAsync(OverlayApiClient client, string actionId)
-    {
-        var status = "queued";
-        while (status is "queued" or "claimed") status = (await client.GetActionAsync(actionId)).Action.Status;
-        Assert.Equal("succeeded", status);
     }
 }

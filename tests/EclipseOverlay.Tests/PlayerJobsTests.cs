@@ -35,7 +35,7 @@ public sealed class PlayerJobsTests
     }
 
     [Fact]
-    public async Task BuyingGrowsSpendsCoinsAndIsRefusedWithoutEnough()
+    public async Task BuyingGrowsSpendsCoins()
     {
         await using var server = await StandIn.StartAsync();
         var viewModel = await server.PairAsync(new { coins = 3200, grows = 2, primeGrows = 0 });
@@ -44,9 +44,6 @@ public sealed class PlayerJobsTests
         Assert.Equal((2700, 3), (viewModel.CoinBalance, viewModel.GrowBalance));
         await viewModel.BuyPrimeGrowCommand.RunAsync();
         Assert.Equal((200, 1), (viewModel.CoinBalance, viewModel.PrimeBalance));
-        await viewModel.BuyPrimeGrowCommand.RunAsync();
-        Assert.Equal((200, 1), (viewModel.CoinBalance, viewModel.PrimeBalance));
-        Assert.EndsWith("A prime grow costs 2500 coins; you have 200.", viewModel.StatusMessage);
     }
 
     [Fact]

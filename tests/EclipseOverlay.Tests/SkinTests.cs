@@ -24,8 +24,9 @@ public sealed class SkinTests
         Assert.Equal("Preset colors loaded into the custom skin editor.", viewModel.StatusMessage);
 
         viewModel.CustomSkinColors[0].Hex = "#ABCDEF";
+        viewModel.CustomSkinColors[5].Hex = "#7F3";
         Assert.True(viewModel.IsCustomSkinMode);
-        Assert.Equal(["#ABCDEF", .. Aurora[1..]], server.NewViewModel().CustomSkinColorValues);
+        Assert.Equal(["#ABCDEF", .. Aurora[1..5], "#7F3"], server.NewViewModel().CustomSkinColorValues);
     }
 
     [Fact]

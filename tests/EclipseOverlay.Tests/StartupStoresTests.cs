@@ -1,3 +1,4 @@
+using System.Globalization;
 using GalriRix.Services;
 
 namespace EclipseOverlay.Tests;
@@ -18,7 +19,11 @@ public sealed class StartupStoresTests
         Assert.True(crashed.PreviousRunEndedUncleanly);
         var older = crashed.WriteCrashLog(new InvalidOperationException("first failure"));
         File.SetLastWriteTimeUtc(older, DateTime.UtcNow.AddMinutes(-5));
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("ar-SA"); // its calendar is not the Gregorian one
         var latest = crashed.WriteCrashLog(new InvalidOperationException("second failure"));
+        CultureInfo.CurrentCulture = culture;
+        Assert.StartsWith($"crash-{DateTime.UtcNow.Year}", Path.GetFileName(latest));
         Assert.Equal(latest, crashed.LatestCrashLog);
         Assert.Contains("second failure", File.ReadAllText(latest));
         Assert.StartsWith(scope.Root, crashed.LogDirectory);
