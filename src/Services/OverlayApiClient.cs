@@ -135,6 +135,10 @@ public sealed partial class OverlayApiClient : IDisposable
                 this.OnUpdateRequired(payload);
                 throw;
             }
+            catch (JsonException)
+            {
+                throw new OverlayApiException((int)response.StatusCode, null);
+            }
         }
 
         return await ReadPayloadAsync(response, typeInfo, cancellationToken) ?? default;

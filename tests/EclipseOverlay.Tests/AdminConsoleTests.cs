@@ -1,5 +1,7 @@
 using GalriRix.Services;
 using GalriRix.ViewModels;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
 
 namespace EclipseOverlay.Tests;
 
@@ -214,5 +216,13 @@ public sealed class AdminConsoleTests
         var audit = await client.GetAdminAuditAsync(source: "game_balance");
         Assert.Equal(("game_balance.apply", "Weekend event", "owner"), (audit.Audit[0].Action, audit.Audit[0].Reason, audit.Audit[0].ActorRole));
         Assert.Empty((await client.GetAdminAuditAsync(source: "grant")).Audit);
+
+        // A gateway's HTML error page still reaches the caller as an API error with its status.
+        await using var gateway = WebApplication.Create(["--urls", "http://127.0.0.1:0"]);
+        gateway.Run(context => { context.Response.StatusCode = 502; return context.Response.WriteAsync("<html>Bad Gateway</html>"); });
+        await gateway.StartAsync();
+        server.Scope.Set("ECLIPSE_API_BASE_URL", gateway.Urls.First());
+        using var behindGateway = new OverlayApiClient();
+        Assert.Equal(502, (await Assert.ThrowsAsync<OverlayApiException>(() => behindGateway.GetAdminSettingsAsync())).StatusCode);
     }
 }

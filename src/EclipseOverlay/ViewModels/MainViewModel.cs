@@ -26,13 +26,13 @@ public sealed partial class MainViewModel : ObservableObject, IDisposable
 			var message = queued?.Status switch
 			{
 				"completed" when queued.Result?.Ok == true => "Dinosaur listed on the marketplace.",
-				"failed" or "expired" => queued.Result?.Message ?? "The dinosaur could not be listed.",
+				"completed" or "failed" or "expired" => queued.Result?.Message ?? "The dinosaur could not be listed.",
 				_ => "Listing request accepted. It will finish safely in the background.",
 			};
 			var state = queued?.Status switch
 			{
 				"completed" when queued.Result?.Ok == true => NotificationKind.Success,
-				"failed" or "expired" => NotificationKind.Error,
+				"completed" or "failed" or "expired" => NotificationKind.Error,
 				_ => NotificationKind.Warning,
 			};
 			ReportStatus(message, state, state != NotificationKind.Success, "market-list");
