@@ -10,13 +10,13 @@ public sealed partial class WindowBindingTests
 {
     private static readonly XNamespace Xaml = "http://schemas.microsoft.com/winfx/2006/xaml";
 
-    public static TheoryData<string> Windows() => new(Directory.GetFiles(Path.Combine(TestPaths.Source, "GalriRix"), "*.xaml").Select(Path.GetFileName)!);
+    public static TheoryData<string> Windows() => new(Directory.GetFiles(TestPaths.Source, "*.xaml").Select(Path.GetFileName)!);
 
     [Theory]
     [MemberData(nameof(Windows))]
     public void EveryBindingNamesAMemberOfItsDataContext(string file)
     {
-        var document = XDocument.Load(Path.Combine(TestPaths.Source, "GalriRix", file));
+        var document = XDocument.Load(Path.Combine(TestPaths.Source, file));
         var missing = new List<string>();
         foreach (var attribute in document.Descendants().SelectMany(element => element.Attributes()))
         {

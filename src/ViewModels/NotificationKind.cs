@@ -1,7 +1,3 @@
-using System;
-using System.Runtime.CompilerServices;
-using System.Text.Json;
-
 namespace GalriRix.ViewModels;
 
 public enum NotificationKind
