@@ -80,7 +80,7 @@ public sealed partial class OverlayApiClient
         => this.GetAdminPlayerDetailsAsync(steamId, cancellationToken: cancellationToken);
 
     public Task<AdminGrantResponse?> GrantAdminBalancesAsync(string steamId, int grows, int primeGrows, int coins, string reason, CancellationToken cancellationToken = default)
-        => this.AdminionGrantAsync("/admin/api/v1/grants", new Dictionary<string, object?>
+        => this.PostAdminGrantAsync("/admin/api/v1/grants", new Dictionary<string, object?>
         {
             ["identity"] = steamId,
             ["grows"] = grows,
@@ -90,7 +90,7 @@ public sealed partial class OverlayApiClient
         }, cancellationToken);
 
     public Task<AdminActionResponse?> QueueAdminActionAsync(string steamId, string type, string reason, CancellationToken cancellationToken = default)
-        => this.AdminionActionAsync("/admin/api/v1/actions", new Dictionary<string, object?>
+        => this.PostAdminActionAsync("/admin/api/v1/actions", new Dictionary<string, object?>
         {
             ["identity"] = steamId,
             ["type"] = type,

@@ -51,10 +51,10 @@ public sealed partial class OverlayApiClient : IDisposable
             ["limit"] = limit.ToString()
         }), HttpMethod.Get, null, ApiJsonContext.Default.AdminPlayerDetailsResponse, cancellationToken);
 
-    public async Task<AdminActionResponse?> AdminionActionAsync(string path, Dictionary<string, object?> body, CancellationToken cancellationToken = default)
+    public async Task<AdminActionResponse?> PostAdminActionAsync(string path, Dictionary<string, object?> body, CancellationToken cancellationToken = default)
         => await SendAsync(path, HttpMethod.Post, body, ApiJsonContext.Default.AdminActionResponse, cancellationToken);
 
-    public async Task<AdminGrantResponse?> AdminionGrantAsync(string path, Dictionary<string, object?> body, CancellationToken cancellationToken = default)
+    public async Task<AdminGrantResponse?> PostAdminGrantAsync(string path, Dictionary<string, object?> body, CancellationToken cancellationToken = default)
         => await SendAsync(path, HttpMethod.Post, body, ApiJsonContext.Default.AdminGrantResponse, cancellationToken);
 
     public async Task<AdminAuditResponse?> GetAdminAuditAsync(string? identity = null, string? actorIdentity = null, string? source = null, int limit = 25, CancellationToken cancellationToken = default)

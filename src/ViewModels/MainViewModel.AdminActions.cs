@@ -294,15 +294,15 @@ public sealed partial class MainViewModel : ObservableObject, IDisposable
         out int minimumReasonLength, out int directorySearchLimit, out int auditDisplayLimit)
     {
         var growsValid = int.TryParse(AdminConfigMaxGrows, System.Globalization.NumberStyles.None,
-            System.Globalization.CultureInfo.InvariantCulture, out maxGrows) && maxGrows is >= 1 and <= 10_000;
+            System.Globalization.CultureInfo.InvariantCulture, out maxGrows) && maxGrows is >= 1 and <= AdminHardMaxGrows;
         var primeGrowsValid = int.TryParse(AdminConfigMaxPrimeGrows, System.Globalization.NumberStyles.None,
-            System.Globalization.CultureInfo.InvariantCulture, out maxPrimeGrows) && maxPrimeGrows is >= 1 and <= 10_000;
+            System.Globalization.CultureInfo.InvariantCulture, out maxPrimeGrows) && maxPrimeGrows is >= 1 and <= AdminHardMaxPrimeGrows;
         var coinsValid = int.TryParse(AdminConfigMaxCoins, System.Globalization.NumberStyles.None,
             System.Globalization.CultureInfo.InvariantCulture, out maxCoins) && maxCoins is >= 1 and <= AdminHardMaxCoins;
         var exactGrowsValid = int.TryParse(AdminConfigMaxGrowsExact, System.Globalization.NumberStyles.None,
-            System.Globalization.CultureInfo.InvariantCulture, out maxGrowsExact) && maxGrowsExact is >= 1 and <= 10_000_000;
+            System.Globalization.CultureInfo.InvariantCulture, out maxGrowsExact) && maxGrowsExact is >= 1 and <= AdminHardMaxGrowsExact;
         var exactPrimeGrowsValid = int.TryParse(AdminConfigMaxPrimeGrowsExact, System.Globalization.NumberStyles.None,
-            System.Globalization.CultureInfo.InvariantCulture, out maxPrimeGrowsExact) && maxPrimeGrowsExact is >= 1 and <= 10_000_000;
+            System.Globalization.CultureInfo.InvariantCulture, out maxPrimeGrowsExact) && maxPrimeGrowsExact is >= 1 and <= AdminHardMaxPrimeGrowsExact;
         var exactCoinsValid = int.TryParse(AdminConfigMaxCoinsExact, System.Globalization.NumberStyles.None,
             System.Globalization.CultureInfo.InvariantCulture, out maxCoinsExact) && maxCoinsExact is >= 1 and <= AdminHardMaxCoinsExact;
         var reasonValid = int.TryParse(AdminConfigMinimumReasonLength, System.Globalization.NumberStyles.None,

@@ -55,9 +55,9 @@ public sealed partial class MainViewModel : ObservableObject, IDisposable
     public AsyncRelayCommand DisconnectCommand { get; }
 
     public event EventHandler SessionReset;
-    public event EventHandler<GalriRix.Models.UpdatePolicyResponse> UpdateRequired;
+    public event EventHandler<UpdatePolicyResponse> UpdateRequired;
 
-    private void OnUpdateRequired(object sender, GalriRix.Models.UpdatePolicyResponse policy)
+    private void OnUpdateRequired(object sender, UpdatePolicyResponse policy)
     {
         UpdateRequired?.Invoke(this, policy);
     }

@@ -421,7 +421,7 @@ public sealed partial class MainViewModel : ObservableObject, IDisposable
 
     private static string FormatTerminalNumber(int value)
     {
-        return Math.Max(0, value).ToString("N0", System.Globalization.CultureInfo.InvariantCulture).Replace(",", " ");
+        return Math.Max(0, value).ToString("N0", CultureInfo.InvariantCulture).Replace(",", " ");
     }
 
     private void RaiseMarketplaceCommandStates()

@@ -265,7 +265,7 @@ public sealed partial class MainViewModel : ObservableObject, IDisposable
 
     public int MarketplacePage => _marketplacePage;
 
-    public int MarketplacePageSize => 6;
+    public int MarketplacePageSize => MarketplacePageSizeValue;
     public int MarketplaceTotalPages =>
         Math.Max(1, (int)Math.Ceiling(FilteredMarketplaceListings.Length / (double)MarketplacePageSize));
 
@@ -295,7 +295,7 @@ public sealed partial class MainViewModel : ObservableObject, IDisposable
         {
             string next = DinosaurCatalog.DietFilters.Contains(value, StringComparer.OrdinalIgnoreCase)
                 ? value
-                : "All diets";
+                : DinosaurCatalog.AllDiets;
             if (SetProperty(ref _marketplaceDietFilter, next))
             {
                 ApplyMarketplaceFilters(resetPage: true);
@@ -424,7 +424,7 @@ public sealed partial class MainViewModel : ObservableObject, IDisposable
     {
         IEnumerable<MarketplaceListing> results = MarketplaceListings.Where(listing =>
         {
-            bool dietMatches = string.Equals(MarketplaceDietFilter, "All diets", StringComparison.OrdinalIgnoreCase) ||
+            bool dietMatches = string.Equals(MarketplaceDietFilter, DinosaurCatalog.AllDiets, StringComparison.OrdinalIgnoreCase) ||
                 string.Equals(DinosaurCatalog.GetDiet(listing.Species), MarketplaceDietFilter, StringComparison.OrdinalIgnoreCase);
             bool speciesMatches = string.Equals(MarketplaceSpeciesFilter, AllMarketplaceSpecies, StringComparison.OrdinalIgnoreCase) ||
                 string.Equals(listing.Species, MarketplaceSpeciesFilter, StringComparison.OrdinalIgnoreCase);

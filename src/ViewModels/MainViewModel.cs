@@ -70,11 +70,11 @@ public sealed partial class MainViewModel : ObservableObject, IDisposable
     private MarketplaceListing[] _myMarketplaceListings = Array.Empty<MarketplaceListing>();
     private MarketplacePurchase[] _marketplacePurchases = Array.Empty<MarketplacePurchase>();
     private string _marketplaceSearchText = string.Empty;
-    private string _marketplaceDietFilter = "All diets";
-    private string _marketplaceSpeciesFilter = "All dinosaurs";
-    private string[] _marketplaceSpeciesFilters = ["All dinosaurs"];
-    private string _marketplaceSortOption = "Newest listed";
-    private string _marketplaceViewMode = "landing";
+    private string _marketplaceDietFilter = DinosaurCatalog.AllDiets;
+    private string _marketplaceSpeciesFilter = AllMarketplaceSpecies;
+    private string[] _marketplaceSpeciesFilters = [AllMarketplaceSpecies];
+    private string _marketplaceSortOption = MarketplaceSortNewest;
+    private string _marketplaceViewMode = MarketplaceLandingMode;
     private string _selectedMarketplaceSection = "browse";
     private int _marketplacePage = 1;
 
@@ -82,13 +82,13 @@ public sealed partial class MainViewModel : ObservableObject, IDisposable
 
     public string[] MarketplaceSortOptions { get; } = new[]
     {
-        "Newest listed",
-        "Price: low to high",
-        "Price: high to low",
-        "Growth: high to low",
-        "Growth: low to high",
-        "Species: A to Z",
-        "Expiring soon"
+        MarketplaceSortNewest,
+        MarketplaceSortPriceLow,
+        MarketplaceSortPriceHigh,
+        MarketplaceSortGrowthHigh,
+        MarketplaceSortGrowthLow,
+        MarketplaceSortSpecies,
+        MarketplaceSortExpiry
     };
 
     public MainViewModel()
